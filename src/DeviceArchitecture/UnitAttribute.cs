@@ -31,7 +31,7 @@ namespace FoundationStone.DeviceArchitecture
 
         private static string GetUnitName(DistanceNum.Unit unit)
         {
-            if (unit == DistanceNum.Unit.NONE) { return "unit"; }
+            if (unit == DistanceNum.Unit.NoUnit) { return "unit"; }
             return Enum.GetName(typeof(DistanceNum.Unit), unit);
         }
     }
