@@ -64,7 +64,7 @@ namespace FoundationStone.ModelManagement
 
         #region 组装名片集合
 
-        static HashSet<AssemblyName> initializedAssembly = new HashSet<AssemblyName>();
+        static HashSet<Assembly> initializedAssembly = new HashSet<Assembly>();
 
         static Dictionary<Type, ModelIDCard> instanceDict = new Dictionary<Type, ModelIDCard>();
 
@@ -87,28 +87,23 @@ namespace FoundationStone.ModelManagement
         {
             lock (initializedAssembly)
             {
-                if (initializedAssembly.Contains(assembly.GetName()))
+                if (initializedAssembly.Contains(assembly))
                 {
                     return;
                 }
                 else
                 {
-                    initializedAssembly.Add(assembly.GetName());
+                    initializedAssembly.Add(assembly);
                 }
-            }
 
-            lock (instanceDict)
-            {
-                instanceDict.Clear();
-            }
-
-            var ts = assembly.GetExportedTypes();
-            foreach (Type t in ts)
-            {
-                if (t.IsAbstract) { continue; }
-                if (t.IsSubclassOf(typeof(ModelIDCard)))
+                var ts = assembly.GetExportedTypes();
+                foreach (Type t in ts)
                 {
-                    AddCardInstance(t);
+                    if (t.IsAbstract) { continue; }
+                    if (t.IsSubclassOf(typeof(ModelIDCard)))
+                    {
+                        AddCardInstance(t);
+                    }
                 }
             }
         }

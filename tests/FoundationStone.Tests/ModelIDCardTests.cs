@@ -6,14 +6,13 @@ using Xunit;
 
 namespace FoundationStone.Tests
 {
-    // 名片的初始化不能并行,用到名片的测试类同属一个串行的集合
+    // 名片和信息中枢为整个进程共用,用到它们的测试类同属一个串行的集合
     [Collection("Cards")]
     public class ModelIDCardTests
     {
         [Fact]
         public void CardsAreFoundByNameMarkAndCallingClass()
         {
-            Hub.Start();
             ModelIDCard.InitializeCard();
             Assert.IsType<TestCardB>(ModelIDCard.GetCardWithName("TestB"));
             Assert.IsType<TestCardA>(ModelIDCard.GetCardWithClass(typeof(ModuleA)));
@@ -30,6 +29,16 @@ namespace FoundationStone.Tests
             ModelIDCard.InitializeCard();
             Assert.Throws<KeyNotFoundException>(() => ModelIDCard.GetCardWithName("NoSuchModule"));
             Assert.Throws<KeyNotFoundException>(() => InformationFactory.CreateCollector("NoSuchModule"));
+        }
+
+        [Fact]
+        public void CardsOfAnAssemblyStayWhenAnotherIsInitialized()
+        {
+            ModelIDCard.InitializeCard();
+            var card = ModelIDCard.GetCardWithName("TestA");
+            ModelIDCard.InitializeCard(typeof(ModelIDCard).Assembly);
+            ModelIDCard.InitializeCard();
+            Assert.Same(card, ModelIDCard.GetCardWithName("TestA"));
         }
     }
 }
