@@ -51,13 +51,16 @@ namespace FoundationStone.Information
         /// </summary>
         public static void ShutDown()
         {
+            InformationCenter center;
             lock (instanceEntrance)
             {
                 isShutDown = true;
                 if (instance == null) { return; }
-                instance.worker.CancelAsync();
-                while (instance.worker.IsBusy) { Thread.SpinWait(1); }
+                center = instance;
+                center.worker.CancelAsync();
             }
+            //在锁外等待,处理信息的事件在关闭期间仍可访问 Instance
+            while (center.worker.IsBusy) { Thread.SpinWait(1); }
         }
 
         /// <summary>
@@ -84,7 +87,11 @@ namespace FoundationStone.Information
             worker.WorkerSupportsCancellation = true;
 
             worker.DoWork += AnmInformationUpdateWorker;
+            //不在当前的同步上下文(如界面线程)登记,工作结束后 IsBusy 即清除,不等该线程处理
+            var context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(null);
             worker.RunWorkerAsync();
+            SynchronizationContext.SetSynchronizationContext(context);
         }
 
         /// <summary>
@@ -99,9 +106,19 @@ namespace FoundationStone.Information
                 InfoItem info;
                 if (infoQueue.TryDequeue(out info))
                 {
-                    if (EvtInformationOutput != null)
+                    var handlers = EvtInformationOutput;
+                    if (handlers != null)
                     {
-                        EvtInformationOutput(info);
+                        //一个处理方法出错,不影响其他处理方法和之后的条目
+                        foreach (FUNProcessInfomation handler in handlers.GetInvocationList())
+                        {
+                            try
+                            {
+                                handler(info);
+                            }
+                            catch
+                            { }
+                        }
                     }
                 }
 

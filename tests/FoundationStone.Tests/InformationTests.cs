@@ -11,7 +11,7 @@ using Xunit;
 
 namespace FoundationStone.Tests
 {
-    // 名片的初始化不能并行,用到名片的测试类同属一个串行的集合
+    // 名片和信息中枢为整个进程共用,用到它们的测试类同属一个串行的集合
     [Collection("Cards")]
     public class InformationTests
     {
@@ -19,7 +19,6 @@ namespace FoundationStone.Tests
 
         public InformationTests()
         {
-            Hub.Start();
             ModelIDCard.InitializeCard();
         }
 
@@ -62,6 +61,28 @@ namespace FoundationStone.Tests
 
             Assert.True(SpinWait.SpinUntil(() => got.Count == 5, 10000));
             Assert.Equal(Enumerable.Range(0, 5).Select(i => tag + i), got);
+        }
+
+        [Fact]
+        public void HandlerThatThrowsStopsNoDelivery()
+        {
+            InformationCenter.FUNProcessInfomation thrower = item =>
+            {
+                if (item.Message == tag + "坏") { throw new InvalidOperationException("处理失败"); }
+            };
+            InformationCenter.Instance.EvtInformationOutput += thrower;
+            try
+            {
+                var broadcaster = InformationFactory.CreateBroadcaster();
+                var collector = InformationFactory.CreateCollector("TestA");
+                collector.Info(tag + "坏");
+                collector.Info(tag + "好");
+                Assert.Equal(new[] { tag + "坏", tag + "好" }, Hub.Receive(broadcaster, tag, 2).Select(item => item.Message));
+            }
+            finally
+            {
+                InformationCenter.Instance.EvtInformationOutput -= thrower;
+            }
         }
 
         [Fact]

@@ -41,24 +41,6 @@ namespace FoundationStone.Tests
     static class Hub
     {
         /// <summary>
-        /// 在没有同步上下文的线程上启动信息中枢
-        /// </summary>
-        /// <remarks>中枢的后台工作器向当前同步上下文登记一个永不结束的操作,而 xunit 要等测试的同步上下文中的操作都结束</remarks>
-        public static void Start()
-        {
-            var context = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(null);
-            try
-            {
-                _ = InformationCenter.Instance;
-            }
-            finally
-            {
-                SynchronizationContext.SetSynchronizationContext(context);
-            }
-        }
-
-        /// <summary>
         /// 从队列模式的广播器收取消息中带有标记的条目,直到收齐指定数目(至多等待10秒)
         /// </summary>
         public static List<InfoItem> Receive(InformationBroadcaster broadcaster, string tag, int count)
