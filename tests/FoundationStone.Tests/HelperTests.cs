@@ -57,6 +57,29 @@ namespace FoundationStone.Tests
         }
 
         [Fact]
+        public void UpdaterWaitStopReturnsOnAWaitingUIThread()
+        {
+            var updater = new PeriodicalUpdater(0.01f);
+            var stopping = Task.Factory.StartNew(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(new WaitingUIContext());
+                updater.Start();
+                updater.Stop();
+                updater.WaitStop();
+            }, TaskCreationOptions.LongRunning);
+            Assert.True(stopping.Wait(10000));
+        }
+
+        /// <summary>
+        /// 界面线程的同步上下文:投送的回调要等线程空闲才运行,线程一直在等待时永不运行
+        /// </summary>
+        class WaitingUIContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state)
+            { }
+        }
+
+        [Fact]
         public void MessageLinkHoldsTheWholeChain()
         {
             var chain = new Exception("outer", new Exception("mid", new Exception("inner")));
