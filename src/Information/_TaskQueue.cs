@@ -43,12 +43,6 @@ namespace FoundationStone.Information
                     if (actQueue.Count > 0)
                     {
                         act = actQueue.Dequeue();
-                        try
-                        {
-                            act();
-                        }
-                        catch
-                        { }
                     }
                     else
                     {
@@ -56,6 +50,12 @@ namespace FoundationStone.Information
                         break;
                     }
                 }
+                try
+                {
+                    act();
+                }
+                catch
+                { }
             }
         }
     }

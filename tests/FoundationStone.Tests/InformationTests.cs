@@ -64,6 +64,28 @@ namespace FoundationStone.Tests
         }
 
         [Fact]
+        public void SlowAutoCallBackHandlerHoldsUpNoOtherBroadcaster()
+        {
+            var started = new ManualResetEventSlim();
+            var gate = new ManualResetEventSlim();
+            var slow = InformationFactory.CreateBroadcaster(autoCallBack: true);
+            slow.EvtLogHandler += item => { if (item.Message.StartsWith(tag)) { started.Set(); gate.Wait(); } };
+            var control = InformationFactory.CreateBroadcaster();
+            var collector = InformationFactory.CreateCollector("TestA");
+            try
+            {
+                collector.Info(tag + "1");
+                Assert.True(started.Wait(10000));
+                collector.Info(tag + "2");
+                Assert.Equal(2, Hub.Receive(control, tag, 2).Count);
+            }
+            finally
+            {
+                gate.Set();
+            }
+        }
+
+        [Fact]
         public void HandlerThatThrowsStopsNoDelivery()
         {
             InformationCenter.FUNProcessInfomation thrower = item =>
