@@ -92,7 +92,7 @@ namespace FoundationStone.Information
         public void SetKepper(System.ComponentModel.Component keeper_)
         {
             SetRawKeeper(keeper_);
-            (keeper as System.ComponentModel.Component).Disposed += keeper_Disposed;
+            keeper_.Disposed += keeper_Disposed;
         }
 
         private void keeper_Disposed(object sender, EventArgs e)

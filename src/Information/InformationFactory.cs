@@ -18,9 +18,7 @@ namespace FoundationStone.Information
         /// <returns></returns>
         public static InformationCollector CreateCollector(string modelName)
         {
-            ModelIDCard idcard = ModelIDCard.GetCardWithName(modelName);
-            InformationCollector res = new InformationCollector(idcard);
-            return res;
+            return new InformationCollector(ModelIDCard.GetCardWithName(modelName));
         }
 
         /// <summary>
@@ -29,9 +27,7 @@ namespace FoundationStone.Information
         /// <returns></returns>
         public static InformationCollector CreateThisModelCollector()
         {
-            ModelIDCard idcard = ModelIDCard.GetThisClassCard(1);
-            InformationCollector res = new InformationCollector(idcard);
-            return res;
+            return new InformationCollector(ModelIDCard.GetThisClassCard(1));
         }
 
         /// <summary>
@@ -50,9 +46,7 @@ namespace FoundationStone.Information
         /// <returns></returns>
         public static DebugInformationCollector CreateDebugCollector(string modelName)
         {
-            ModelIDCard idcard = ModelIDCard.GetCardWithName(modelName);
-            DebugInformationCollector res = new DebugInformationCollector(idcard);
-            return res;
+            return new DebugInformationCollector(ModelIDCard.GetCardWithName(modelName));
         }
 
         /// <summary>
@@ -61,9 +55,7 @@ namespace FoundationStone.Information
         /// <returns></returns>
         public static DebugInformationCollector CreateThisModelDebugCollector()
         {
-            ModelIDCard idcard = ModelIDCard.GetThisClassCard(1);
-            DebugInformationCollector res = new DebugInformationCollector(idcard);
-            return res;
+            return new DebugInformationCollector(ModelIDCard.GetThisClassCard(1));
         }
 
         #endregion
@@ -129,9 +121,7 @@ namespace FoundationStone.Information
             f.allowDebug = allowDebug;
             f.refuseOperationInfo = refuseOperationInfo;
 
-            InformationBroadcaster br = new InformationBroadcaster(f.Filter, autoCallBack);
-            return br;
-
+            return new InformationBroadcaster(f.Filter, autoCallBack);
         }
 
         /// <summary>

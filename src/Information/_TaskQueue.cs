@@ -29,7 +29,7 @@ namespace FoundationStone.Information
             {
                 if (executing) { return; }
                 executing = true;
-                Task.Run(new Action(AnmActLink));
+                Task.Run(AnmActLink);
             }
         }
 
