@@ -99,8 +99,8 @@ namespace FoundationStone
                 throw new InvalidOperationException("操作无效:本数据无单位");
 
             int delt = (int)unit - (int)askUnit;
-            double scva = Math.Pow(1000, delt);
-            return (decimal)scva * val;
+            double scale = Math.Pow(1000, delt);
+            return (decimal)scale * val;
         }
 
         /// <summary>
