@@ -37,17 +37,7 @@ namespace FoundationStone
         /// </summary>
         public void Start()
         {
-            //不在当前的同步上下文(如界面线程)登记,工作结束后 IsBusy 即清除,WaitStop 不等该线程处理
-            var context = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(null);
-            try
-            {
-                bgWorker.RunWorkerAsync();
-            }
-            finally
-            {
-                SynchronizationContext.SetSynchronizationContext(context);
-            }
+            bgWorker.RunWithoutContext();
         }
 
         private void bgWorker_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)

@@ -87,11 +87,7 @@ namespace FoundationStone.Information
             worker.WorkerSupportsCancellation = true;
 
             worker.DoWork += AnmInformationUpdateWorker;
-            //不在当前的同步上下文(如界面线程)登记,工作结束后 IsBusy 即清除,不等该线程处理
-            var context = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(null);
-            worker.RunWorkerAsync();
-            SynchronizationContext.SetSynchronizationContext(context);
+            worker.RunWithoutContext();
         }
 
         /// <summary>
